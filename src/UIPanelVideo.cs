@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class UIPanelVideo : UIPanelBase
+{
+    /// <summary>
+    /// 观看视频
+    /// </summary>
+    public void Watch()
+    {
+        ExitButton();
+        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
+        SystemPorting.OpenVideoAd();
+        // In test builds gold is granted straight away instead of waiting for the video.
+        if (ManagerBase<ManagerData>.Instance.isTest)
+            GameObject.Find("SystemNotify").GetComponent<SystemNotify>().addGold("2");
+    }
+}
