@@ -16,9 +16,9 @@ public class PlaySceneButton : MonoBehaviour
     {
         isFail = false;
 
-        // Stage number reported to SystemPorting is the level index, offset by 200 when gameMode
-        // is 0, so mode-0 levels start at 200.
-        SystemPorting.EnterStage((int)ManagerData.Instance.levelIndex + ((int)ManagerData.Instance.gameMode == 0 ? 200 : 0));
+        // Stage number reported to SystemPorting is the level index, offset by 200 in Farm mode,
+        // as WinStage and LoseStage report it.
+        SystemPorting.EnterStage((int)ManagerData.Instance.levelIndex + (ManagerData.Instance.gameMode == GameMode.Farm ? 200 : 0));
 
         Scene01Main.ShowMoreGameTipOnPlay += ShowMoreGame;
         // A second handler refreshes the badge on the menu panel too, but only while that panel is

@@ -73,7 +73,7 @@ public class ShowNum : MonoBehaviour
         // positions are element centres.
         Image firstNumImage = imagePos == ImagePos.Left ? textureImage : numImage[0];
 
-        if (numAlignmnet == NumAlignmnet.Center)
+        if (numAlignmnet == NumAlignmnet.Mid)
         {
             // Centres the whole row on this object's origin: start half the total width left, then
             // move right by half the first element.

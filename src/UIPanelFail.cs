@@ -10,9 +10,9 @@ public class UIPanelFail : UIPanelBase
         if (PlaySceneButton.isFail == false)
         {
             PlaySceneButton.isFail = true;
-            // Reported only once until isFail is reset elsewhere; normal mode offsets the level
+            // Reported only once until isFail is reset elsewhere; Farm mode offsets the level
             // index by 200.
-            SystemPorting.LoseStage(ManagerBase<ManagerData>.Instance.levelIndex + (ManagerBase<ManagerData>.Instance.gameMode == GameMode.normal ? 200 : 0));
+            SystemPorting.LoseStage(ManagerBase<ManagerData>.Instance.levelIndex + (ManagerBase<ManagerData>.Instance.gameMode == GameMode.Farm ? 200 : 0));
         }
 
         ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.Fail);

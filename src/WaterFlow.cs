@@ -20,9 +20,9 @@ public class WaterFlow : MonoBehaviour
             StartCoroutine(WaterAni(rightWater[i], 1920, -1280));
         }
 
-        if (ManagerData.Instance.gameMode == GameMode.Stage)
+        if (ManagerData.Instance.gameMode == GameMode.Pool)
         {
-            // Only in Stage mode. OnPassGame is cleared so that draining is the only win effect.
+            // Only in Pool mode. OnPassGame is cleared so that draining is the only win effect.
             GameController.OnPassGame = null;
             GameController.OnPassGame += WaterReduce;
         }
