@@ -290,7 +290,7 @@ public class GameController : MonoBehaviour
 
                     break;
                 case Direction.Right:
-                    if (pipe.Y < Instance.pipeList.GetLength(1) - 2 && !waterFlowPath.Contains(pipeList[pipe.X, pipe.Y + 1])
+                    if (pipe.Y < Instance.pipeList.GetLength(1) - 1 && !waterFlowPath.Contains(pipeList[pipe.X, pipe.Y + 1])
                                    && pipeList[pipe.X, pipe.Y + 1].waterDirection.Contains(Direction.Left))
                     {
                         FarmLinkPipe(pipeList[pipe.X, pipe.Y + 1]);
@@ -298,7 +298,7 @@ public class GameController : MonoBehaviour
 
                     break;
                 case Direction.Down:
-                    if (pipe.X < Instance.pipeList.GetLength(0) - 2 && !waterFlowPath.Contains(pipeList[pipe.X + 1, pipe.Y])
+                    if (pipe.X < Instance.pipeList.GetLength(0) - 1 && !waterFlowPath.Contains(pipeList[pipe.X + 1, pipe.Y])
                                    && pipeList[pipe.X + 1, pipe.Y].waterDirection.Contains(Direction.Up))
                     {
                         FarmLinkPipe(pipeList[pipe.X + 1, pipe.Y]);
@@ -317,9 +317,21 @@ public class GameController : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Returns the board's pipes, dried, to the pool before the scene unloads, then removes the
+    /// controller.
+    /// </summary>
     public void Recycle()
     {
-
+        for (int x = 0; x < pipeList.GetLength(0); x++)
+        {
+            for (int y = 0; y < pipeList.GetLength(1); y++)
+            {
+                pipeList[x, y].RecycleWater();
+                ManagerObjectPool.Instance.pipeSlot.RecycleObject((PipeType)(mapInfo[x, y] % 10), pipeList[x, y].gameObject);
+            }
+        }
+        Destroy(gameObject);
     }
 
     public void UseTool2()

@@ -197,10 +197,7 @@ public class PipeBase : MonoBehaviour
                     }
                     break;
                 case Direction.Right:
-                    // Right and Down are skipped not only at the last index but also at the one
-                    // before it (Length − 2). The same bound is used in every neighbour check in
-                    // this class.
-                    if (Y < GameController.Instance.pipeList.GetLength(1) - 2)
+                    if (Y < GameController.Instance.pipeList.GetLength(1) - 1)
                     {
                         if (GameController.Instance.pipeList[X, Y + 1].waterDirection.Contains(Direction.Left))
                         {
@@ -212,7 +209,7 @@ public class PipeBase : MonoBehaviour
                     }
                     break;
                 case Direction.Down:
-                    if (X < GameController.Instance.pipeList.GetLength(0) - 2)
+                    if (X < GameController.Instance.pipeList.GetLength(0) - 1)
                     {
                         if (GameController.Instance.pipeList[X + 1, Y].waterDirection.Contains(Direction.Up))
                         {
@@ -307,13 +304,13 @@ public class PipeBase : MonoBehaviour
                     }
                     break;
                 case Direction.Right:
-                    if (Y < GameController.Instance.pipeList.GetLength(1) - 2)
+                    if (Y < GameController.Instance.pipeList.GetLength(1) - 1)
                     {
                         GameController.Instance.pipeList[X, Y + 1].PoolWaterFlowAni(Direction.Left);
                     }
                     break;
                 case Direction.Down:
-                    if (X < GameController.Instance.pipeList.GetLength(0) - 2)
+                    if (X < GameController.Instance.pipeList.GetLength(0) - 1)
                     {
                         GameController.Instance.pipeList[X + 1, Y].PoolWaterFlowAni(Direction.Up);
                     }
@@ -442,7 +439,7 @@ public class PipeBase : MonoBehaviour
                     }
                     break;
                 case Direction.Right:
-                    if (Y < GameController.Instance.pipeList.GetLength(1) - 2)
+                    if (Y < GameController.Instance.pipeList.GetLength(1) - 1)
                     {
                         if (GameController.Instance.pipeList[X, Y + 1].waterDirection.Contains(Direction.Left))
                         {
@@ -470,7 +467,7 @@ public class PipeBase : MonoBehaviour
                     }
                     break;
                 case Direction.Down:
-                    if (X < GameController.Instance.pipeList.GetLength(0) - 2)
+                    if (X < GameController.Instance.pipeList.GetLength(0) - 1)
                     {
                         if (GameController.Instance.pipeList[X + 1, Y].waterDirection.Contains(Direction.Up))
                         {
@@ -587,7 +584,7 @@ public class PipeBase : MonoBehaviour
                     }
                     break;
                 case Direction.Right:
-                    if (Y < GameController.Instance.pipeList.GetLength(1) - 2)
+                    if (Y < GameController.Instance.pipeList.GetLength(1) - 1)
                     {
                         if (!GameController.Instance.pipeList[X, Y + 1].waterDirection.Contains(Direction.Left))
                         {
@@ -596,7 +593,7 @@ public class PipeBase : MonoBehaviour
                     }
                     break;
                 case Direction.Down:
-                    if (X < GameController.Instance.pipeList.GetLength(0) - 2)
+                    if (X < GameController.Instance.pipeList.GetLength(0) - 1)
                     {
                         if (!GameController.Instance.pipeList[X + 1, Y].waterDirection.Contains(Direction.Up))
                         {

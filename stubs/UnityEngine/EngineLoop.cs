@@ -81,7 +81,7 @@ namespace UnityEngine
             foreach (Routine routine in routines.ToArray())
             {
                 if (!routine.stopped && IsDue(routine))
-                    Advance(routine);
+                    Guard(() => Advance(routine));
             }
             routines.RemoveAll(routine => routine.stopped);
             foreach (Timer timer in invokes.ToArray())
@@ -94,7 +94,7 @@ namespace UnityEngine
                         timer.due += timer.rate;
                     else
                         invokes.Remove(timer);
-                    FindMethod(timer.owner.GetType(), timer.method).Invoke(timer.owner, null);
+                    Guard(() => FindMethod(timer.owner.GetType(), timer.method).Invoke(timer.owner, null));
                 }
             }
             foreach (Object obj in destroyQueue.ToArray())
@@ -107,7 +107,10 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject go in objects.ToArray())
+            {
                 go.destroyed = true;
+                go.components.ForEach(component => component.destroyed = true);
+            }
             objects.Clear();
             behaviours.Clear();
             routines.Clear();
@@ -146,7 +149,22 @@ namespace UnityEngine
         {
             MethodInfo method = FindMethod(behaviour.GetType(), name);
             if (method != null && method.GetParameters().Length == 0)
-                method.Invoke(behaviour, null);
+                Guard(() => method.Invoke(behaviour, null));
+        }
+
+        /// <summary>As in Unity, an exception in one script is logged and the frame goes on.</summary>
+        private static void Guard(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                Exception cause = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
+                string[] trace = (cause.StackTrace ?? "").Split('\n');
+                Print("exception " + cause.GetType().Name + ": " + cause.Message + " " + trace[0].Trim());
+            }
         }
 
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
