@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -96,3 +98,31 @@ static class World
     }
 }
 
+/// <summary>The stand-in ad server on a free local port, for as long as the test runs.</summary>
+sealed class AdServer : IDisposable
+{
+    private readonly Process process;
+    public readonly string Url;
+
+    public AdServer()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        process = Process.Start(new ProcessStartInfo("dotnet", "AdServer.dll " + port)
+        {
+            WorkingDirectory = AppContext.BaseDirectory,
+            RedirectStandardOutput = true,
+            UseShellExecute = false,
+        });
+        process.StandardOutput.ReadLine();
+        Url = "http://127.0.0.1:" + port;
+    }
+
+    public void Dispose()
+    {
+        process.Kill();
+        process.Dispose();
+    }
+}

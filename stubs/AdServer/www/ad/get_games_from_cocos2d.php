@@ -1,0 +1,1 @@
+http://www.gameads.example/more*More Games*market://details?id=com.example.bottom1*http://www.gameads.example/icon/bottom1.png*market://details?id=com.example.bottom2*http://www.gameads.example/icon/bottom2.png*market://details?id=com.example.bottom3*http://www.gameads.example/icon/bottom3.png

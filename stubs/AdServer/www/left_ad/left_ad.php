@@ -1,0 +1,1 @@
+market://details?id=com.example.pause1*http://www.gameads.example/left_ad/img/pause1.png*market://details?id=com.example.pause2*http://www.gameads.example/left_ad/img/pause2.png*market://details?id=com.example.pause3*http://www.gameads.example/left_ad/img/pause3.png

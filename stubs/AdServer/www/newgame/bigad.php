@@ -1,0 +1,1 @@
+market://details?id=com.example.download1*http://www.gameads.example/newgame/img/ad1.png*market://details?id=com.example.download2*http://www.gameads.example/newgame/img/ad2.png*market://details?id=com.example.download3*http://www.gameads.example/newgame/img/ad3.png
