@@ -82,6 +82,6 @@ public class LibraryTests
 
     static void AssertNear(Vector3 expected, Vector3 actual)
     {
-        Assert.True((expected - actual).magnitude < 1e-4, "expected " + expected + " but was " + actual);
+        Assert.True((expected - actual).magnitude < 1e-4, "expected (" + expected.x + ", " + expected.y + ") but was (" + actual.x + ", " + actual.y + ")");
     }
 }
