@@ -149,15 +149,7 @@ namespace UnityEngine
             }
             else if (loader != null)
             {
-                GameObject.creatingAsset++;
-                try
-                {
-                    found = loader(path);
-                }
-                finally
-                {
-                    GameObject.creatingAsset--;
-                }
+                found = GameObject.AsAsset(() => loader(path));
             }
             loaded[path] = found;
             return found;

@@ -62,16 +62,7 @@ namespace UnityEngine
         {
             GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-            GameObject.creatingAsset++;
-            GameObject copy;
-            try
-            {
-                copy = CloneTree(source, null, map);
-            }
-            finally
-            {
-                GameObject.creatingAsset--;
-            }
+            GameObject copy = GameObject.AsAsset(() => CloneTree(source, null, map));
             foreach (KeyValuePair<Object, Object> pair in map)
             {
                 if (pair.Key is Component)
@@ -139,7 +130,21 @@ namespace UnityEngine
     {
         // While above zero, new objects are assets (prefabs or clones being built): outside the
         // world, with no Awake until they are made live.
-        internal static int creatingAsset;
+        private static int creatingAsset;
+
+        /// <summary>Runs build with every object it creates made an asset.</summary>
+        internal static T AsAsset<T>(Func<T> build)
+        {
+            creatingAsset++;
+            try
+            {
+                return build();
+            }
+            finally
+            {
+                creatingAsset--;
+            }
+        }
 
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
         [NonSerialized] internal bool isAsset;
