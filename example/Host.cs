@@ -5,7 +5,7 @@
 //   wait S                   run S simulated seconds
 //   tap R C                  touch the pipe at board row R, column C
 //   drag DX                  swipe the level pages by DX pixels
-//   send OBJECT METHOD [ARG] what a button or the Android side does: GameObject.Find + SendMessage
+//   send OBJECT METHOD [ARG] what a button or the Android side does: GameObject.Find + SendMessage, ARG "" if left out
 //   show                     print the screen
 // Options: --seed N repeats a run's randomness; --data DIR keeps the saved data in DIR.
 using System;
@@ -76,7 +76,7 @@ public static class Host
                     GameObject target = GameObject.Find(words[1]);
                     if (target == null)
                         throw new ArgumentException("no active object " + words[1]);
-                    target.SendMessage(words[2], words.Length > 3 ? words[3] : null);
+                    target.SendMessage(words[2], words.Length > 3 ? words[3] : "");
                     EngineLoop.Step();
                     break;
                 case "show":
