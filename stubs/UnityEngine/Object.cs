@@ -296,7 +296,7 @@ namespace UnityEngine
 
         /// <summary>Calls the method on every script of this object; a text argument is converted
         /// to the parameter's type.</summary>
-        public void SendMessage(string methodName, object value = null)
+        public void SendMessage(string methodName, object value)
         {
             bool received = false;
             foreach (Component component in components.ToArray())
@@ -305,8 +305,7 @@ namespace UnityEngine
                 if (method == null || !(component is MonoBehaviour))
                     continue;
                 ParameterInfo[] parameters = method.GetParameters();
-                object[] args = parameters.Length == 0 ? null
-                    : new[] { value == null ? null : Convert.ChangeType(value, parameters[0].ParameterType) };
+                object[] args = parameters.Length == 0 ? null : new[] { Convert.ChangeType(value, parameters[0].ParameterType) };
                 method.Invoke(component, args);
                 received = true;
             }
