@@ -70,7 +70,7 @@ public static class Builder
         return number;
     }
 
-    /// <summary>A hidden count badge under a button: (badge object, its text).</summary>
+    /// <summary>A hidden count badge under a button; its text.</summary>
     private static Text Badge(Transform button)
     {
         Text count = Label("Count", button, "", 40, 30);
