@@ -46,7 +46,7 @@ public class PlayTests
     [Fact]
     public void FarmWaterRunsAfterEachTurnDrainsWhenCutAndWinsAtTheFarm()
     {
-        string[] lines = World.Run(FarmLevel1 + "show;tap 1 1;wait 1;show;tap 1 1;tap 1 2;tap 1 2;tap 1 2;tap 2 2;tap 3 2;tap 3 2;wait 1;show;tap 3 3;wait 4;show");
+        string[] lines = World.Run(FarmLevel1 + "show;tap 1 1;wait 1;show;tap 1 1;tap 1 2;tap 1 2;tap 1 2;tap 2 2;tap 3 2;tap 3 2;wait 1;show;tap 3 3;wait 4;show;tap 1 1;wait 1;show");
         string[][] screens = World.Screens(lines);
         Assert.Contains("row 1: FS:R*     Zh:RL*    Wa:UL*    Sa:UDL    .", screens[0]);
         // Turned away, the straight pipe and all beyond it drain.
@@ -59,6 +59,8 @@ public class PlayTests
         Assert.Contains("row 3: .         Si:URDL   Wa:UR*    Zh:RL*    FE:RL*", screens[3]);
         Assert.Contains("TreeGrow/Tree1 [tree5]", screens[3]);
         Assert.Contains("android saveParam 30201", lines);
+        // Won, with the path through the last row and column: a tap turns nothing.
+        Assert.Equal(screens[3].Where(line => line.StartsWith("row")), screens[4].Where(line => line.StartsWith("row")));
     }
 
     [Fact]
