@@ -43,13 +43,13 @@ public class MoreGameIcon : MonoBehaviour
 		{
 			// Elapsed seconds are built from day of year, hour, minute and second. For example,
 			// 10:00:30 against a stored 9:59:50 on the same day gives 3600 - 60*59 + (0 - 50)... =
-			// 40. Crossing a year boundary makes the day term negative.
+			// 40. Crossing a year boundary makes the day term negative, which also moves on.
 			int timePassed = (DateTime.Now.DayOfYear - PlayerPrefs.GetInt("MoreGameBottomADDay")) * 3600 * 24 +
 			                 (DateTime.Now.Hour      - PlayerPrefs.GetInt("MoreGameBottomADHour"))        * 3600 +
 			                 (DateTime.Now.Minute    - PlayerPrefs.GetInt("MoreGameBottomADMin"))         * 60 +
 			                 (DateTime.Now.Second    - PlayerPrefs.GetInt("MoreGameBottomADSec"));
 
-			if (timePassed >= 45)
+			if (timePassed >= 45 || timePassed < 0)
 			{
 				PlayerPrefs.SetInt("MoreGameBottomADDay"  , DateTime.Now.DayOfYear);
 				PlayerPrefs.SetInt("MoreGameBottomADHour" , DateTime.Now.Hour     );

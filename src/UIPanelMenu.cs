@@ -166,9 +166,9 @@ public class UIPanelMenu : UIPanelBase
         int second = (System.DateTime.Now.DayOfYear - PlayerPrefs.GetInt("PauseADDay")) * 3600 * 24 + (System.DateTime.Now.Hour - PlayerPrefs.GetInt("PauseADHour")) * 3600 +
             (System.DateTime.Now.Minute - PlayerPrefs.GetInt("PauseADMin")) * 60 + (System.DateTime.Now.Second - PlayerPrefs.GetInt("PauseADSec"));
 
-        // Rotates to the next ad at most once per open, only after 60 seconds, and restarts the
-        // timer.
-        if (second >= 60)
+        // Rotates to the next ad at most once per open, only after 60 seconds or when the stamp is
+        // from an earlier year (a negative count), and restarts the timer.
+        if (second >= 60 || second < 0)
         {
             PlayerPrefs.SetInt("PauseADDay", System.DateTime.Now.DayOfYear);
             PlayerPrefs.SetInt("PauseADHour", System.DateTime.Now.Hour);
