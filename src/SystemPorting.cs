@@ -75,7 +75,9 @@ public class SystemPorting
 
     public static void SendMesseageToAndroid(int msg)
     {
-        AndroidJavaClass jc = new AndroidJavaClass(androidPkg);//获取Android的类
-        jc.CallStatic("saveParam", msg);//调用Android里类的方法
+        using (AndroidJavaClass jc = new AndroidJavaClass(androidPkg))//获取Android的类
+        {
+            jc.CallStatic("saveParam", msg);//调用Android里类的方法
+        }
     }
 }

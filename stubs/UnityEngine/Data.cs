@@ -248,7 +248,7 @@ namespace UnityEngine
     }
 
     /// <summary>The Android side of the app: a call prints one line and nothing answers.</summary>
-    public class AndroidJavaClass
+    public class AndroidJavaClass : IDisposable
     {
         public AndroidJavaClass(string className)
         {
@@ -257,6 +257,11 @@ namespace UnityEngine
         public void CallStatic(string methodName, params object[] args)
         {
             EngineLoop.Print("android " + methodName + " " + string.Join(" ", args));
+        }
+
+        /// <summary>No Java reference is held here, so nothing is released.</summary>
+        public void Dispose()
+        {
         }
     }
 
