@@ -30,8 +30,8 @@ public class GameController : MonoBehaviour
         // Fits the board to the screen width. The base size (3.5 for Pool, 4 otherwise) is tuned
         // for 16:9 and is scaled by 16/9 divided by the actual aspect. A wider screen gives a
         // smaller orthographic size.
-        Camera.main.orthographicSize = ((GameMode)ManagerData.Instance.gameMode == GameMode.Pool ? 3.5f : 4f) * (16f / 9f) / ((Screen.width * 1f) / Screen.height);
-        transform.position           = new Vector3((GameMode) ManagerData.Instance.gameMode == GameMode.Pool ? 0 : -0.1f, 0, 0);
+        Camera.main.orthographicSize = (ManagerData.Instance.gameMode == GameMode.Pool ? 3.5f : 4f) * (16f / 9f) / ((Screen.width * 1f) / Screen.height);
+        transform.position           = new Vector3(ManagerData.Instance.gameMode == GameMode.Pool ? 0 : -0.1f, 0, 0);
         Instance           = this;
         GetMapInfo();
         SetMapPipe();
@@ -48,7 +48,7 @@ public class GameController : MonoBehaviour
     private void GetMapInfo()
     {
         // Level files are named with three digits. For example, level 7 loads "Map/Pool/Level007".
-        TextAsset xml = Resources.Load("Map/" + ((GameMode) ManagerData.Instance.gameMode == GameMode.Pool ? "Pool/" : "Farm/") + "Level" + ManagerData.Instance.levelIndex.ToString("D3")) as TextAsset;
+        TextAsset xml = Resources.Load("Map/" + (ManagerData.Instance.gameMode == GameMode.Pool ? "Pool/" : "Farm/") + "Level" + ManagerData.Instance.levelIndex.ToString("D3")) as TextAsset;
         XmlDocument xmlDoc = new XmlDocument();
         xmlDoc.XmlResolver = null;
         xmlDoc.LoadXml(xml.text);

@@ -37,7 +37,7 @@ public class GameTimerController : MonoBehaviour
     
     private void Start()
     {
-        TextAsset xml = Resources.Load("Map/" + ((GameMode) ManagerData.Instance.gameMode == GameMode.Pool ? "Pool/" : "Farm/") + "Level" + ManagerData.Instance.levelIndex.ToString("D3")) as TextAsset;
+        TextAsset xml = Resources.Load("Map/" + (ManagerData.Instance.gameMode == GameMode.Pool ? "Pool/" : "Farm/") + "Level" + ManagerData.Instance.levelIndex.ToString("D3")) as TextAsset;
         XmlDocument xmlDoc = new XmlDocument();
         xmlDoc.XmlResolver = null;
         xmlDoc.LoadXml(xml.text);

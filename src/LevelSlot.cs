@@ -43,9 +43,9 @@ public class LevelSlot : MonoBehaviour
         }
         // Pages are 1280 apart, and the first is 900 wide in the content width: 3 pages give
         // 900+2560 = 3460.
-        GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, (float)(900 + 1280 * (pieceCount - 1)));
-        GetComponent<BoxCollider>().size = new Vector3((float)(900 + 1280 * (pieceCount - 1)), 500, 1);
-        GetComponent<BoxCollider>().center = new Vector3((float)(450 + 640 * (pieceCount - 1)), 0, 0);
+        GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, 900 + 1280 * (pieceCount - 1));
+        GetComponent<BoxCollider>().size = new Vector3(900 + 1280 * (pieceCount - 1), 500, 1);
+        GetComponent<BoxCollider>().center = new Vector3(450 + 640 * (pieceCount - 1), 0, 0);
 
         posX = new float[pieceCount];
         for (int x = 0; x < posX.Length; x++)

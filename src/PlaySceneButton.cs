@@ -18,7 +18,7 @@ public class PlaySceneButton : MonoBehaviour
 
         // Stage number reported to SystemPorting is the level index, offset by 200 in Farm mode,
         // as WinStage and LoseStage report it.
-        SystemPorting.EnterStage((int)ManagerData.Instance.levelIndex + (ManagerData.Instance.gameMode == GameMode.Farm ? 200 : 0));
+        SystemPorting.EnterStage(ManagerData.Instance.levelIndex + (ManagerData.Instance.gameMode == GameMode.Farm ? 200 : 0));
 
         Scene01Main.ShowMoreGameTipOnPlay += ShowMoreGame;
         // A second handler refreshes the badge on the menu panel too, but only while that panel is
