@@ -174,7 +174,7 @@ public static class Host
         if (sprite == null || sprite.name != null)
             return sprite == null ? null : sprite.name;
         List<Sprite>[] sprites = { Scene01Main.moreGameBigIconSprite, Scene01Main.moreGameSmallIconSprite, Scene01Main.downloadADIconSprite, Scene01Main.pauseADIconSprite, Scene01Main.moreGameOnBottomIconSprite };
-        List<string>[] links = { Scene01Main.moreGameBigDownloadPath, Scene01Main.moreGameSmallDownloadPath, Scene01Main.downloadADDownloadPath, Scene01Main.pauseADPauseADPath, Scene01Main.moreGameOnBottomMoreGameOnBottomPath };
+        List<string>[] links = { Scene01Main.moreGameBigDownloadPath, Scene01Main.moreGameSmallDownloadPath, Scene01Main.downloadADDownloadPath, Scene01Main.pauseADDownloadPath, Scene01Main.moreGameOnBottomDownloadPath };
         for (int i = 0; i < sprites.Length; i++)
         {
             if (sprites[i].Contains(sprite))

@@ -67,7 +67,7 @@ public class MoreGameIcon : MonoBehaviour
 			adImage.sprite = Scene01Main.moreGameOnBottomIconSprite[index];
 			// The red marker shows while the click counter stored under this icon's URL key is
 			// still 0.
-			redImage.gameObject.SetActive(PlayerPrefs.GetInt(Scene01Main.moreGameOnBottomMoreGameOnBottomPath[index]) == 0);
+			redImage.gameObject.SetActive(PlayerPrefs.GetInt(Scene01Main.moreGameOnBottomDownloadPath[index]) == 0);
 		}
 
 		if (OnShowAD != null)
@@ -84,9 +84,9 @@ public class MoreGameIcon : MonoBehaviour
 		PlayerPrefs.SetInt("MoreGameBottomADMin"  , DateTime.Now.Minute   );
 		PlayerPrefs.SetInt("MoreGameBottomADSec"  , DateTime.Now.Second   );
 		
-		Application.OpenURL(Scene01Main.moreGameOnBottomMoreGameOnBottomPath[index]);
+		Application.OpenURL(Scene01Main.moreGameOnBottomDownloadPath[index]);
 		// Stores the click count under the URL itself as the PlayerPrefs key.
-		PlayerPrefs.SetInt(Scene01Main.moreGameOnBottomMoreGameOnBottomPath[index], PlayerPrefs.GetInt(Scene01Main.moreGameOnBottomMoreGameOnBottomPath[index]) + 1);
+		PlayerPrefs.SetInt(Scene01Main.moreGameOnBottomDownloadPath[index], PlayerPrefs.GetInt(Scene01Main.moreGameOnBottomDownloadPath[index]) + 1);
 		
 		index++;
 		ShowAD();

@@ -35,14 +35,14 @@ public class Scene01Main : SceneBase
     public static bool isLoadPauseADIconSuccess = false;
     public static System.Action OnLoadPauseADIconEnd;
     public static System.Collections.Generic.List<Sprite> pauseADIconSprite = new System.Collections.Generic.List<Sprite>();
-    public static System.Collections.Generic.List<string> pauseADPauseADPath = new System.Collections.Generic.List<string>();
+    public static System.Collections.Generic.List<string> pauseADDownloadPath = new System.Collections.Generic.List<string>();
 
 
     private string[] moreGameOnBottomUrlText;
     public static bool isLoadMoreGameOnBottomIconSuccess = false;
     public static System.Action OnLoadMoreGameOnBottomIconEnd;
     public static System.Collections.Generic.List<Sprite> moreGameOnBottomIconSprite = new System.Collections.Generic.List<Sprite>();
-    public static System.Collections.Generic.List<string> moreGameOnBottomMoreGameOnBottomPath = new System.Collections.Generic.List<string>();
+    public static System.Collections.Generic.List<string> moreGameOnBottomDownloadPath = new System.Collections.Generic.List<string>();
 
 
     private string gameName = "connect.pipes.pipeline.free.game";
@@ -357,10 +357,10 @@ public class Scene01Main : SceneBase
                 if (isLoadTextrueSuccess)
                 {
                     Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
-                    string pauseADUrl = pauseADUrlText[i * 2 - 2];
+                    string downloadUrl = pauseADUrlText[i * 2 - 2];
 
                     pauseADIconSprite.Add(sprite);
-                    pauseADPauseADPath.Add(pauseADUrl);
+                    pauseADDownloadPath.Add(downloadUrl);
                 }
             }
         }
@@ -369,7 +369,7 @@ public class Scene01Main : SceneBase
         {
             isLoadPauseADIconSuccess = true;
 
-            SlotIcon(ref pauseADIconSprite, ref pauseADPauseADPath);
+            SlotIcon(ref pauseADIconSprite, ref pauseADDownloadPath);
         }
 
         if (OnLoadPauseADIconEnd != null)
@@ -455,10 +455,10 @@ public class Scene01Main : SceneBase
                 if (isLoadTextrueSuccess)
                 {
                     Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
-                    string moreGameOnBottomUrl = moreGameOnBottomUrlText[i * 2 - 2];
+                    string downloadUrl = moreGameOnBottomUrlText[i * 2 - 2];
 
                     moreGameOnBottomIconSprite.Add(sprite);
-                    moreGameOnBottomMoreGameOnBottomPath.Add(moreGameOnBottomUrl);
+                    moreGameOnBottomDownloadPath.Add(downloadUrl);
                 }
             }
         }
@@ -467,7 +467,7 @@ public class Scene01Main : SceneBase
         {
             isLoadMoreGameOnBottomIconSuccess = true;
 
-            SlotIcon(ref moreGameOnBottomIconSprite, ref moreGameOnBottomMoreGameOnBottomPath);
+            SlotIcon(ref moreGameOnBottomIconSprite, ref moreGameOnBottomDownloadPath);
         }
 
         if (OnLoadMoreGameOnBottomIconEnd != null)

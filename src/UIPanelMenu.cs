@@ -200,8 +200,8 @@ public class UIPanelMenu : UIPanelBase
         PlayerPrefs.SetInt("PauseADMin", System.DateTime.Now.Minute);
         PlayerPrefs.SetInt("PauseADSec", System.DateTime.Now.Second);
 
-        Application.OpenURL(Scene01Main.pauseADPauseADPath[index]);
-        PlayerPrefs.SetInt(Scene01Main.pauseADPauseADPath[index], PlayerPrefs.GetInt(Scene01Main.pauseADPauseADPath[index]) + 1);
+        Application.OpenURL(Scene01Main.pauseADDownloadPath[index]);
+        PlayerPrefs.SetInt(Scene01Main.pauseADDownloadPath[index], PlayerPrefs.GetInt(Scene01Main.pauseADDownloadPath[index]) + 1);
 
         // Moves to the next ad immediately after a click, with ShowAD wrapping the index.
         index++;
