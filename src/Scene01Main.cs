@@ -199,9 +199,9 @@ public class Scene01Main : SceneBase
         {
             isLoadMoreGameIconSuccess = true;
 
-            SlotIcon(ref moreGameBigIconSprite, ref moreGameBigDownloadPath);
+            SortIcon(ref moreGameBigIconSprite, ref moreGameBigDownloadPath);
 
-            SlotIcon(ref moreGameSmallIconSprite, ref moreGameSmallDownloadPath);
+            SortIcon(ref moreGameSmallIconSprite, ref moreGameSmallDownloadPath);
         }
 
         // The tip fires for whichever scene is current when loading ends, since the fetch can
@@ -294,7 +294,7 @@ public class Scene01Main : SceneBase
         {
             isLoadDownloadADIconSuccess = true;
 
-            SlotIcon(ref downloadADIconSprite, ref downloadADDownloadPath);
+            SortIcon(ref downloadADIconSprite, ref downloadADDownloadPath);
         }
 
         // End callback runs even when nothing loaded, so listeners must check
@@ -369,7 +369,7 @@ public class Scene01Main : SceneBase
         {
             isLoadPauseADIconSuccess = true;
 
-            SlotIcon(ref pauseADIconSprite, ref pauseADDownloadPath);
+            SortIcon(ref pauseADIconSprite, ref pauseADDownloadPath);
         }
 
         if (OnLoadPauseADIconEnd != null)
@@ -467,7 +467,7 @@ public class Scene01Main : SceneBase
         {
             isLoadMoreGameOnBottomIconSuccess = true;
 
-            SlotIcon(ref moreGameOnBottomIconSprite, ref moreGameOnBottomDownloadPath);
+            SortIcon(ref moreGameOnBottomIconSprite, ref moreGameOnBottomDownloadPath);
         }
 
         if (OnLoadMoreGameOnBottomIconEnd != null)
@@ -491,7 +491,7 @@ public class Scene01Main : SceneBase
     /// Stable insertion sort of both lists ascending by the PlayerPrefs int keyed on each path,
     /// keeping sprites aligned; missing keys count as 0.
     /// </summary>
-    private void SlotIcon(ref System.Collections.Generic.List<Sprite> sprite, ref System.Collections.Generic.List<string> path)
+    private void SortIcon(ref System.Collections.Generic.List<Sprite> sprite, ref System.Collections.Generic.List<string> path)
     {
         System.Collections.Generic.List<string> tempPath = new System.Collections.Generic.List<string>();
 
