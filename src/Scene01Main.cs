@@ -126,7 +126,7 @@ public class Scene01Main : SceneBase
             // Split('=')[1] throws if the entry has no '='.
             if (moreGameUrlText[i * 2 + 1].Split('=')[1] != gameName && IsFileNameSegment(moreGameUrlText[i * 2 + 1].Split('=')[1]))
             {
-                bool isLoadTextrueSuccess = true;
+                bool isLoadTextureSuccess = true;
 
                 Texture2D texture;
 
@@ -143,23 +143,23 @@ public class Scene01Main : SceneBase
 
                 // The local PNG cache is tried first, so a network fetch happens only for icons
                 // never saved before.
-                WWW loadLoaclTextrue = new WWW("file:///" + Application.persistentDataPath + "/MoreGame" + moreGameUrlText[i * 2 + 1].Split('=')[1] + ".png");
+                WWW loadLocalTexture = new WWW("file:///" + Application.persistentDataPath + "/MoreGame" + moreGameUrlText[i * 2 + 1].Split('=')[1] + ".png");
 
-                yield return loadLoaclTextrue;
+                yield return loadLocalTexture;
 
-                if (loadLoaclTextrue.error == null)
+                if (loadLocalTexture.error == null)
                 {
-                    texture = loadLoaclTextrue.texture;
+                    texture = loadLocalTexture.texture;
                 }
                 else
                 {
-                    WWW loadOnLineTextrue = new WWW(moreGameUrlText[i * 2]);
+                    WWW loadOnlineTexture = new WWW(moreGameUrlText[i * 2]);
 
-                    yield return loadOnLineTextrue;
+                    yield return loadOnlineTexture;
 
-                    if (loadOnLineTextrue.error == null)
+                    if (loadOnlineTexture.error == null)
                     {
-                        texture = loadOnLineTextrue.texture;
+                        texture = loadOnlineTexture.texture;
 
                         string savePath = Application.persistentDataPath + "/MoreGame" + moreGameUrlText[i * 2 + 1].Split('=')[1] + ".png";
                         byte[] bytes = texture.EncodeToPNG();
@@ -169,11 +169,11 @@ public class Scene01Main : SceneBase
                     }
                     else
                     {
-                        isLoadTextrueSuccess = false;
+                        isLoadTextureSuccess = false;
                     }
                 }
 
-                if (isLoadTextrueSuccess)
+                if (isLoadTextureSuccess)
                 {
                     // Pivot at bottom-left (Vector2.zero), covering the whole texture.
                     Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
@@ -247,27 +247,27 @@ public class Scene01Main : SceneBase
         {
             if (downloadADUrlText[i * 2 - 2].Split('=')[1] != gameName && IsFileNameSegment(downloadADUrlText[i * 2 - 2].Split('=')[1]))
             {
-                bool isLoadTextrueSuccess = true;
+                bool isLoadTextureSuccess = true;
 
                 Texture2D texture = new Texture2D(655, 287);
 
-                WWW loadLoaclTextrue = new WWW("file:///" + Application.persistentDataPath + "/DownLoadAD" + downloadADUrlText[i * 2 - 2].Split('=')[1] + ".png");
+                WWW loadLocalTexture = new WWW("file:///" + Application.persistentDataPath + "/DownLoadAD" + downloadADUrlText[i * 2 - 2].Split('=')[1] + ".png");
 
-                yield return loadLoaclTextrue;
+                yield return loadLocalTexture;
 
-                if (loadLoaclTextrue.error == null)
+                if (loadLocalTexture.error == null)
                 {
-                    texture = loadLoaclTextrue.texture;
+                    texture = loadLocalTexture.texture;
                 }
                 else
                 {
-                    WWW loadOnLineTextrue = new WWW(downloadADUrlText[i * 2 - 1]);
+                    WWW loadOnlineTexture = new WWW(downloadADUrlText[i * 2 - 1]);
 
-                    yield return loadOnLineTextrue;
+                    yield return loadOnlineTexture;
 
-                    if (loadOnLineTextrue.error == null)
+                    if (loadOnlineTexture.error == null)
                     {
-                        texture = loadOnLineTextrue.texture;
+                        texture = loadOnlineTexture.texture;
 
                         string savePath = Application.persistentDataPath + "/DownLoadAD" + downloadADUrlText[i * 2 - 2].Split('=')[1] + ".png";
                         byte[] bytes = texture.EncodeToPNG();
@@ -275,11 +275,11 @@ public class Scene01Main : SceneBase
                     }
                     else
                     {
-                        isLoadTextrueSuccess = false;
+                        isLoadTextureSuccess = false;
                     }
                 }
 
-                if (isLoadTextrueSuccess)
+                if (isLoadTextureSuccess)
                 {
                     Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
                     string downloadUrl = downloadADUrlText[i * 2 - 2];
@@ -322,27 +322,27 @@ public class Scene01Main : SceneBase
         {
             if (pauseADUrlText[i * 2 - 2].Split('=')[1] != gameName && IsFileNameSegment(pauseADUrlText[i * 2 - 2].Split('=')[1]))
             {
-                bool isLoadTextrueSuccess = true;
+                bool isLoadTextureSuccess = true;
 
                 Texture2D texture = new Texture2D(421, 436);
 
-                WWW loadLoaclTextrue = new WWW("file:///" + Application.persistentDataPath + "/Pause" + pauseADUrlText[i * 2 - 2].Split('=')[1] + ".png");
+                WWW loadLocalTexture = new WWW("file:///" + Application.persistentDataPath + "/Pause" + pauseADUrlText[i * 2 - 2].Split('=')[1] + ".png");
 
-                yield return loadLoaclTextrue;
+                yield return loadLocalTexture;
 
-                if (loadLoaclTextrue.error == null)
+                if (loadLocalTexture.error == null)
                 {
-                    texture = loadLoaclTextrue.texture;
+                    texture = loadLocalTexture.texture;
                 }
                 else
                 {
-                    WWW loadOnLineTextrue = new WWW(pauseADUrlText[i * 2 - 1]);
+                    WWW loadOnlineTexture = new WWW(pauseADUrlText[i * 2 - 1]);
 
-                    yield return loadOnLineTextrue;
+                    yield return loadOnlineTexture;
 
-                    if (loadOnLineTextrue.error == null)
+                    if (loadOnlineTexture.error == null)
                     {
-                        texture = loadOnLineTextrue.texture;
+                        texture = loadOnlineTexture.texture;
 
                         string savePath = Application.persistentDataPath + "/Pause" + pauseADUrlText[i * 2 - 2].Split('=')[1] + ".png";
                         byte[] bytes = texture.EncodeToPNG();
@@ -350,11 +350,11 @@ public class Scene01Main : SceneBase
                     }
                     else
                     {
-                        isLoadTextrueSuccess = false;
+                        isLoadTextureSuccess = false;
                     }
                 }
 
-                if (isLoadTextrueSuccess)
+                if (isLoadTextureSuccess)
                 {
                     Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
                     string downloadUrl = pauseADUrlText[i * 2 - 2];
@@ -420,27 +420,27 @@ public class Scene01Main : SceneBase
         {
             if (moreGameOnBottomUrlText[i * 2 - 2].Split('=')[1] != gameName && IsFileNameSegment(moreGameOnBottomUrlText[i * 2 - 2].Split('=')[1]))
             {
-                bool isLoadTextrueSuccess = true;
+                bool isLoadTextureSuccess = true;
 
                 Texture2D texture = new Texture2D(72, 72);
 
-                WWW loadLoaclTextrue = new WWW("file:///" + Application.persistentDataPath + "/MoreGameOnBottom" + moreGameOnBottomUrlText[i * 2 - 2].Split('=')[1] + ".png");
+                WWW loadLocalTexture = new WWW("file:///" + Application.persistentDataPath + "/MoreGameOnBottom" + moreGameOnBottomUrlText[i * 2 - 2].Split('=')[1] + ".png");
 
-                yield return loadLoaclTextrue;
+                yield return loadLocalTexture;
 
-                if (loadLoaclTextrue.error == null)
+                if (loadLocalTexture.error == null)
                 {
-                    texture = loadLoaclTextrue.texture;
+                    texture = loadLocalTexture.texture;
                 }
                 else
                 {
-                    WWW loadOnLineTextrue = new WWW(moreGameOnBottomUrlText[i * 2 - 1]);
+                    WWW loadOnlineTexture = new WWW(moreGameOnBottomUrlText[i * 2 - 1]);
 
-                    yield return loadOnLineTextrue;
+                    yield return loadOnlineTexture;
 
-                    if (loadOnLineTextrue.error == null)
+                    if (loadOnlineTexture.error == null)
                     {
-                        texture = loadOnLineTextrue.texture;
+                        texture = loadOnlineTexture.texture;
 
                         string savePath = Application.persistentDataPath + "/MoreGameOnBottom" + moreGameOnBottomUrlText[i * 2 - 2].Split('=')[1] + ".png";
                         byte[] bytes = texture.EncodeToPNG();
@@ -448,11 +448,11 @@ public class Scene01Main : SceneBase
                     }
                     else
                     {
-                        isLoadTextrueSuccess = false;
+                        isLoadTextureSuccess = false;
                     }
                 }
 
-                if (isLoadTextrueSuccess)
+                if (isLoadTextureSuccess)
                 {
                     Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
                     string downloadUrl = moreGameOnBottomUrlText[i * 2 - 2];
