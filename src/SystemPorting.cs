@@ -6,34 +6,34 @@ public class SystemPorting
 
     public static void Open5Star()
     {
-        SendMesseageToAndroid(30);
+        SendMessageToAndroid(30);
     }
 
     public static void OpenRateDialog()
     {
-        SendMesseageToAndroid(6);
+        SendMessageToAndroid(6);
     }
 
     public static void OpenShare()
     {
-        SendMesseageToAndroid(1);
+        SendMessageToAndroid(1);
     }
 
     public static void OpenFullScreenAd()
     {
-        SendMesseageToAndroid(3);
+        SendMessageToAndroid(3);
     }
 
     public static void OpenVideoAd()
     {
-        SendMesseageToAndroid(8);
+        SendMessageToAndroid(8);
     }
 
     public static void EnterStage(int stage)
     {
         try
         {
-            SendMesseageToAndroid(20000 + stage);
+            SendMessageToAndroid(20000 + stage);
         }
         catch
         {
@@ -45,7 +45,7 @@ public class SystemPorting
     {
         try
         {
-            SendMesseageToAndroid(30000 + stage);
+            SendMessageToAndroid(30000 + stage);
         }
         catch
         {
@@ -57,7 +57,7 @@ public class SystemPorting
     {
         try
         {
-            SendMesseageToAndroid(40000 + stage);
+            SendMessageToAndroid(40000 + stage);
         }
         catch
         {
@@ -68,12 +68,12 @@ public class SystemPorting
 
     public static void BuyItem(int itemIndex)
     {
-        SendMesseageToAndroid(50 + itemIndex);
+        SendMessageToAndroid(50 + itemIndex);
     }
 
 
 
-    public static void SendMesseageToAndroid(int msg)
+    public static void SendMessageToAndroid(int msg)
     {
         using (AndroidJavaClass jc = new AndroidJavaClass(androidPkg))//获取Android的类
         {
