@@ -7,11 +7,11 @@ public class SetLayer : MonoBehaviour
 
     private void Start()
     {
-        Renderer[] meshRendereres = GetComponentsInChildren<Renderer>();
-        for (int i = 0; i < meshRendereres.Length; i++)
+        Renderer[] renderers = GetComponentsInChildren<Renderer>();
+        for (int i = 0; i < renderers.Length; i++)
             {
-            meshRendereres[i].sortingLayerName = layerType.ToString();
-            meshRendereres[i].sortingOrder = sortingOrder;
+            renderers[i].sortingLayerName = layerType.ToString();
+            renderers[i].sortingOrder = sortingOrder;
         }
     }
 }
