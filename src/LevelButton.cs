@@ -25,11 +25,11 @@ public class LevelButton : MonoBehaviour
             numImage[x].SetNativeSize();
         }
         for (int x = 0; x < starImage.Length; x++)
-            starImage[x].sprite = starSprite[x < ManagerBase<ManagerData>.Instance.GetLevelStar(index) ? 1 : 0];
+            starImage[x].sprite = starSprite[x < ManagerData.Instance.GetLevelStar(index) ? 1 : 0];
         // Test builds draw every level as unlocked and can play it.
-        GetComponent<Image>().sprite = slotSprite[ManagerBase<ManagerData>.Instance.GetLevelUnlock(index) || ManagerBase<ManagerData>.Instance.isTest ? 1 : 0];
-        starSlot.SetActive(ManagerBase<ManagerData>.Instance.GetLevelUnlock(index) || ManagerBase<ManagerData>.Instance.isTest);
-        indexSlot.SetActive(ManagerBase<ManagerData>.Instance.GetLevelUnlock(index) || ManagerBase<ManagerData>.Instance.isTest);
+        GetComponent<Image>().sprite = slotSprite[ManagerData.Instance.GetLevelUnlock(index) || ManagerData.Instance.isTest ? 1 : 0];
+        starSlot.SetActive(ManagerData.Instance.GetLevelUnlock(index) || ManagerData.Instance.isTest);
+        indexSlot.SetActive(ManagerData.Instance.GetLevelUnlock(index) || ManagerData.Instance.isTest);
     }
 
     /// <summary>
@@ -37,11 +37,11 @@ public class LevelButton : MonoBehaviour
     /// </summary>
     public void Play()
     {
-        if (ManagerBase<ManagerData>.Instance.GetLevelUnlock(levelIndex) || ManagerBase<ManagerData>.Instance.isTest)
+        if (ManagerData.Instance.GetLevelUnlock(levelIndex) || ManagerData.Instance.isTest)
         {
-            ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
-            ManagerBase<ManagerData>.Instance.levelIndex = levelIndex;
-            ManagerBase<ManagerSceneState>.Instance.ChangeState(new Scene03Play());
+            ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);
+            ManagerData.Instance.levelIndex = levelIndex;
+            ManagerSceneState.Instance.ChangeState(new Scene03Play());
         }
     }
 }

@@ -12,8 +12,8 @@ public class LevelSceneButton : MonoBehaviour
         // removal.
         Scene01Main.ShowMoreGameTipOnLevel += () =>
         {
-            if (ManagerBase<ManagerUIPanel>.Instance.panelCollection.ContainsKey(PanelType.PanelMenu))
-                ManagerBase<ManagerUIPanel>.Instance.panelCollection[PanelType.PanelMenu].GetComponent<UIPanelMenu>().ShowMoreGame();
+            if (ManagerUIPanel.Instance.panelCollection.ContainsKey(PanelType.PanelMenu))
+                ManagerUIPanel.Instance.panelCollection[PanelType.PanelMenu].GetComponent<UIPanelMenu>().ShowMoreGame();
         };
         ShowMoreGame();
     }
@@ -37,7 +37,7 @@ public class LevelSceneButton : MonoBehaviour
 
     public void ButtonMenu()
     {
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
-        ManagerBase<ManagerUIPanel>.Instance.EnterPanel(PanelType.PanelMenu);
+        ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);
+        ManagerUIPanel.Instance.EnterPanel(PanelType.PanelMenu);
     }
 }

@@ -30,9 +30,9 @@ public class LevelSlot : MonoBehaviour
     {
         // Opens on the last page unless some level is locked.
         nowIndex = pieceCount;
-        for (int x = 1; x <= ManagerBase<ManagerData>.Instance.levelIndexMax; x++)
+        for (int x = 1; x <= ManagerData.Instance.levelIndexMax; x++)
         {
-            if (!ManagerBase<ManagerData>.Instance.GetLevelUnlock(x))
+            if (!ManagerData.Instance.GetLevelUnlock(x))
             {
                 // Page holding the last unlocked level x-1, by ceiling division: with levelCount
                 // 20, x=21 gives page 1 and x=22 gives page 2. If level 1 is locked this gives 0,
@@ -149,7 +149,7 @@ public class LevelSlot : MonoBehaviour
     {
         // Drags start only when no panel is open and the ray hits the object named "LevelSlot",
         // which needs the BoxCollider sized in ShowSlot.
-        if (Input.GetMouseButtonDown(0) && ManagerBase<ManagerUIPanel>.Instance.panelOpened.Count == 0)
+        if (Input.GetMouseButtonDown(0) && ManagerUIPanel.Instance.panelOpened.Count == 0)
         {
             ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             if (Physics.Raycast(ray, out hit))

@@ -14,7 +14,7 @@ public class MainSceneButton : MonoBehaviour
         {
             // The launch ad starts only after more than three launches and once level 5 is
             // unlocked.
-            if (PlayerPrefs.GetInt("EnterGame") > 3 && ManagerBase<ManagerData>.Instance.GetLevelUnlock(5))
+            if (PlayerPrefs.GetInt("EnterGame") > 3 && ManagerData.Instance.GetLevelUnlock(5))
             {
                 SystemPorting.OpenFullScreenAd();
             }
@@ -27,8 +27,8 @@ public class MainSceneButton : MonoBehaviour
         Scene01Main.ShowMoreGameTipOnMain += ShowMoreGame;
         Scene01Main.ShowMoreGameTipOnMain += () =>
         {
-            if (ManagerBase<ManagerUIPanel>.Instance.panelCollection.ContainsKey(PanelType.PanelMenu))
-                ManagerBase<ManagerUIPanel>.Instance.panelCollection[PanelType.PanelMenu].GetComponent<UIPanelMenu>().ShowMoreGame();
+            if (ManagerUIPanel.Instance.panelCollection.ContainsKey(PanelType.PanelMenu))
+                ManagerUIPanel.Instance.panelCollection[PanelType.PanelMenu].GetComponent<UIPanelMenu>().ShowMoreGame();
         };
         ShowMoreGame();
     }
@@ -55,28 +55,28 @@ public class MainSceneButton : MonoBehaviour
 
     public void ButtonPump()
     {
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
+        ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);
         // Pump opens Pool mode and Classic opens Farm mode.
-        ManagerBase<ManagerData>.Instance.gameMode = GameMode.Pool;
-        ManagerBase<ManagerSceneState>.Instance.ChangeState(new Scene02Level());
+        ManagerData.Instance.gameMode = GameMode.Pool;
+        ManagerSceneState.Instance.ChangeState(new Scene02Level());
     }
 
     public void ButtonClassic()
     {
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
-        ManagerBase<ManagerData>.Instance.gameMode = GameMode.Farm;
-        ManagerBase<ManagerSceneState>.Instance.ChangeState(new Scene02Level());
+        ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);
+        ManagerData.Instance.gameMode = GameMode.Farm;
+        ManagerSceneState.Instance.ChangeState(new Scene02Level());
     }
 
     public void ButtonMore()
     {
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
-        ManagerBase<ManagerUIPanel>.Instance.EnterPanel(PanelType.PanelMoreGame);
+        ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);
+        ManagerUIPanel.Instance.EnterPanel(PanelType.PanelMoreGame);
     }
 
     public void ButtonMenu()
     {
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
-        ManagerBase<ManagerUIPanel>.Instance.EnterPanel(PanelType.PanelMenu);
+        ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);
+        ManagerUIPanel.Instance.EnterPanel(PanelType.PanelMenu);
     }
 }

@@ -102,7 +102,7 @@ public class PipeBase : MonoBehaviour
     {
         // In farm mode any running flow on this tile is stopped and its spouts are returned to the
         // pool before the exits change.
-        if (ManagerBase<ManagerData>.Instance.gameMode == GameMode.Farm)
+        if (ManagerData.Instance.gameMode == GameMode.Farm)
         {
             //如果此时是农场关卡模式，则管子要有停机的扭动效果，则先确保管子没有意外的水流动画，水中的气泡等也要销毁
             RecycleWater();
@@ -133,7 +133,7 @@ public class PipeBase : MonoBehaviour
 
         if (isAni)
         {
-            ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.PipeRotate);
+            ManagerAudio.Instance.PlaySound(SoundName.PipeRotate);
         }
 
         //2、根据朝向设置参数
@@ -147,7 +147,7 @@ public class PipeBase : MonoBehaviour
         {
             // The isAni check means bubbles appear only for player taps, never for instant
             // rotations.
-            if (isAni && (ManagerBase<ManagerData>.Instance.gameMode == GameMode.Pool))
+            if (isAni && (ManagerData.Instance.gameMode == GameMode.Pool))
             {
                 //4、活水模式下，旋转结束后播放气泡
                 RotateBubble();
@@ -163,7 +163,7 @@ public class PipeBase : MonoBehaviour
     {
         // In pool mode the check runs at once. In farm mode it waits 0.25 s, which is the length
         // of the rotate tween.
-        if (ManagerBase<ManagerData>.Instance.gameMode == GameMode.Pool)
+        if (ManagerData.Instance.gameMode == GameMode.Pool)
         {
             GameController.Instance.CanPoolWaterFlow();
         }
@@ -190,7 +190,7 @@ public class PipeBase : MonoBehaviour
                     {
                         if (GameController.Instance.pipeList[X - 1, Y].waterDirection.Contains(Direction.Down))
                         {
-                            GameObject effect = ManagerBase<ManagerObjectPool>.Instance.poolEffect.GetObject(EffectType.PipeBubble);
+                            GameObject effect = ManagerObjectPool.Instance.poolEffect.GetObject(EffectType.PipeBubble);
                             effect.SetActive(true);
                             effect.transform.position = transform.position + new Vector3(0, 0.6F, 0);
                         }
@@ -202,7 +202,7 @@ public class PipeBase : MonoBehaviour
                         if (GameController.Instance.pipeList[X, Y + 1].waterDirection.Contains(Direction.Left))
                         {
 
-                            GameObject effect = ManagerBase<ManagerObjectPool>.Instance.poolEffect.GetObject(EffectType.PipeBubble);
+                            GameObject effect = ManagerObjectPool.Instance.poolEffect.GetObject(EffectType.PipeBubble);
                             effect.SetActive(true);
                             effect.transform.position = transform.position + new Vector3(0.6F, 0, 0);
                         }
@@ -213,7 +213,7 @@ public class PipeBase : MonoBehaviour
                     {
                         if (GameController.Instance.pipeList[X + 1, Y].waterDirection.Contains(Direction.Up))
                         {
-                            GameObject effect = ManagerBase<ManagerObjectPool>.Instance.poolEffect.GetObject(EffectType.PipeBubble);
+                            GameObject effect = ManagerObjectPool.Instance.poolEffect.GetObject(EffectType.PipeBubble);
                             effect.SetActive(true);
                             effect.transform.position = transform.position + new Vector3(0, -0.6F, 0);
                         }
@@ -224,7 +224,7 @@ public class PipeBase : MonoBehaviour
                     {
                         if (GameController.Instance.pipeList[X, Y - 1].waterDirection.Contains(Direction.Right))
                         {
-                            GameObject effect = ManagerBase<ManagerObjectPool>.Instance.poolEffect.GetObject(EffectType.PipeBubble);
+                            GameObject effect = ManagerObjectPool.Instance.poolEffect.GetObject(EffectType.PipeBubble);
                             effect.SetActive(true);
                             effect.transform.position = transform.position + new Vector3(-0.6F, 0, 0);
                         }
@@ -417,7 +417,7 @@ public class PipeBase : MonoBehaviour
                             // returned to the pool.
                             if (waterOutUp != null)
                             {
-                                ManagerBase<ManagerObjectPool>.Instance.poolEffect.RecycleObject(EffectType.WaterOutAni, waterOutUp);
+                                ManagerObjectPool.Instance.poolEffect.RecycleObject(EffectType.WaterOutAni, waterOutUp);
                                 waterOutUp = null;
                             }
                         }
@@ -426,7 +426,7 @@ public class PipeBase : MonoBehaviour
                     // Reused if already present, so repeated flows never stack spill effects.
                     if (isWaterOut && waterOutUp == null)
                     {
-                        waterOutUp = ManagerBase<ManagerObjectPool>.Instance.poolEffect.GetObject(EffectType.WaterOutAni);
+                        waterOutUp = ManagerObjectPool.Instance.poolEffect.GetObject(EffectType.WaterOutAni);
                         waterOutUp.transform.SetParent(transform);
                         waterOutUp.transform.localScale = Vector3.one;
                         waterOutUp.transform.position = transform.position + new Vector3(-0.025F, 1.1F, 0);
@@ -448,7 +448,7 @@ public class PipeBase : MonoBehaviour
 
                             if (waterOutRight != null)
                             {
-                                ManagerBase<ManagerObjectPool>.Instance.poolEffect.RecycleObject(EffectType.WaterOutAni, waterOutRight);
+                                ManagerObjectPool.Instance.poolEffect.RecycleObject(EffectType.WaterOutAni, waterOutRight);
                                 waterOutRight = null;
                             }
                         }
@@ -456,7 +456,7 @@ public class PipeBase : MonoBehaviour
 
                     if (isWaterOut && waterOutRight == null)
                     {
-                        waterOutRight = ManagerBase<ManagerObjectPool>.Instance.poolEffect.GetObject(EffectType.WaterOutAni);
+                        waterOutRight = ManagerObjectPool.Instance.poolEffect.GetObject(EffectType.WaterOutAni);
                         waterOutRight.transform.SetParent(transform);
                         waterOutRight.transform.localScale = Vector3.one;
                         waterOutRight.transform.position = transform.position + new Vector3(1.12F, 0, 0);
@@ -476,7 +476,7 @@ public class PipeBase : MonoBehaviour
 
                             if (waterOutDown != null)
                             {
-                                ManagerBase<ManagerObjectPool>.Instance.poolEffect.RecycleObject(EffectType.WaterOutAni, waterOutDown);
+                                ManagerObjectPool.Instance.poolEffect.RecycleObject(EffectType.WaterOutAni, waterOutDown);
                                 waterOutDown = null;
                             }
                         }
@@ -484,7 +484,7 @@ public class PipeBase : MonoBehaviour
 
                     if (isWaterOut && waterOutDown == null)
                     {
-                        waterOutDown = ManagerBase<ManagerObjectPool>.Instance.poolEffect.GetObject(EffectType.WaterOutAni);
+                        waterOutDown = ManagerObjectPool.Instance.poolEffect.GetObject(EffectType.WaterOutAni);
                         waterOutDown.transform.SetParent(transform);
                         waterOutDown.transform.localScale = Vector3.one;
                         waterOutDown.transform.position = transform.position + new Vector3(-0.025F, -1.1F, 0);
@@ -504,7 +504,7 @@ public class PipeBase : MonoBehaviour
 
                             if (waterOutLeft != null)
                             {
-                                ManagerBase<ManagerObjectPool>.Instance.poolEffect.RecycleObject(EffectType.WaterOutAni, waterOutLeft);
+                                ManagerObjectPool.Instance.poolEffect.RecycleObject(EffectType.WaterOutAni, waterOutLeft);
                                 waterOutLeft = null;
                             }
                         }
@@ -512,7 +512,7 @@ public class PipeBase : MonoBehaviour
 
                     if (isWaterOut && waterOutLeft == null)
                     {
-                        waterOutLeft = ManagerBase<ManagerObjectPool>.Instance.poolEffect.GetObject(EffectType.WaterOutAni);
+                        waterOutLeft = ManagerObjectPool.Instance.poolEffect.GetObject(EffectType.WaterOutAni);
                         waterOutLeft.transform.SetParent(transform);
                         waterOutLeft.transform.localScale = Vector3.one;
                         // Here the rotation is set before the position, unlike the other three
@@ -539,22 +539,22 @@ public class PipeBase : MonoBehaviour
 
         if (waterOutUp != null)
         {
-            ManagerBase<ManagerObjectPool>.Instance.poolEffect.RecycleObject(EffectType.WaterOutAni, waterOutUp);
+            ManagerObjectPool.Instance.poolEffect.RecycleObject(EffectType.WaterOutAni, waterOutUp);
             waterOutUp = null;
         }
         if (waterOutRight != null)
         {
-            ManagerBase<ManagerObjectPool>.Instance.poolEffect.RecycleObject(EffectType.WaterOutAni, waterOutRight);
+            ManagerObjectPool.Instance.poolEffect.RecycleObject(EffectType.WaterOutAni, waterOutRight);
             waterOutRight = null;
         }
         if (waterOutDown != null)
         {
-            ManagerBase<ManagerObjectPool>.Instance.poolEffect.RecycleObject(EffectType.WaterOutAni, waterOutDown);
+            ManagerObjectPool.Instance.poolEffect.RecycleObject(EffectType.WaterOutAni, waterOutDown);
             waterOutDown = null;
         }
         if (waterOutLeft != null)
         {
-            ManagerBase<ManagerObjectPool>.Instance.poolEffect.RecycleObject(EffectType.WaterOutAni, waterOutLeft);
+            ManagerObjectPool.Instance.poolEffect.RecycleObject(EffectType.WaterOutAni, waterOutLeft);
             waterOutLeft = null;
         }
         // Clears only isAni. isWaterFlow stays true, so FarmWaterFlowAni still turns this tile

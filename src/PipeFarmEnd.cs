@@ -39,15 +39,15 @@ public class PipeFarmEnd : PipeBase
 
         if (GameController.Instance.mask != null)
         {
-            ManagerBase<ManagerObjectPool>.Instance.poolEffect.RecycleObject(EffectType.ToolUsedMask, GameController.Instance.mask);
+            ManagerObjectPool.Instance.poolEffect.RecycleObject(EffectType.ToolUsedMask, GameController.Instance.mask);
             GameController.Instance.mask = null;
         }
 
         // A one-second pause after the water arrives before the pass panel opens.
         yield return new WaitForSeconds(1);
-        ManagerBase<ManagerUIPanel>.Instance.EnterPanel(PanelType.PanelPass);
+        ManagerUIPanel.Instance.EnterPanel(PanelType.PanelPass);
 
-        ManagerBase<ManagerObjectPool>.Instance.poolEffect.RecycleObject(EffectType.WaterFlowSound, GameController.Instance.waterFlowSound);
+        ManagerObjectPool.Instance.poolEffect.RecycleObject(EffectType.WaterFlowSound, GameController.Instance.waterFlowSound);
     }
 
 
@@ -96,7 +96,7 @@ public class PipeFarmEnd : PipeBase
         // No neighbour spreading: the end only adds its own outflow effect, and only once.
         if (waterOutRight == null)
         {
-            waterOutRight = ManagerBase<ManagerObjectPool>.Instance.poolEffect.GetObject(EffectType.WaterOutAniEnd);
+            waterOutRight = ManagerObjectPool.Instance.poolEffect.GetObject(EffectType.WaterOutAniEnd);
             waterOutRight.transform.SetParent(transform);
             waterOutRight.transform.localScale = Vector3.one;
             waterOutRight.transform.position = transform.position + new Vector3(0.9F, -0.25F, 0);

@@ -21,9 +21,9 @@ public class PipePoolStart : PipeBase
         // spreads further.
         OnAniEnd += () =>
         {
-            ManagerBase<ManagerUIPanel>.Instance.EnterPanel(PanelType.PanelPass);
+            ManagerUIPanel.Instance.EnterPanel(PanelType.PanelPass);
 
-            ManagerBase<ManagerObjectPool>.Instance.poolEffect.RecycleObject(EffectType.WaterFlowSound, GameController.Instance.waterFlowSound);
+            ManagerObjectPool.Instance.poolEffect.RecycleObject(EffectType.WaterFlowSound, GameController.Instance.waterFlowSound);
         };
     }
 

@@ -11,7 +11,7 @@ public class PlayBG : MonoBehaviour
     void Start()
     {
         // Runs once at Start, so a mode change later is not picked up.
-        poolBG.SetActive(ManagerBase<ManagerData>.Instance.gameMode == GameMode.Pool);
-        farmBG.SetActive(ManagerBase<ManagerData>.Instance.gameMode == GameMode.Farm);
+        poolBG.SetActive(ManagerData.Instance.gameMode == GameMode.Pool);
+        farmBG.SetActive(ManagerData.Instance.gameMode == GameMode.Farm);
     }
 }

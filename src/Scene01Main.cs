@@ -63,20 +63,20 @@ public class Scene01Main : SceneBase
         {
             loadIcon = true;
 
-            ManagerBase<ManagerSceneState>.Instance.StartCoroutine(LoadMoreGameInfo());
+            ManagerSceneState.Instance.StartCoroutine(LoadMoreGameInfo());
 
-            ManagerBase<ManagerSceneState>.Instance.StartCoroutine(LoadDownLoadADInfo());
+            ManagerSceneState.Instance.StartCoroutine(LoadDownLoadADInfo());
 
-            ManagerBase<ManagerSceneState>.Instance.StartCoroutine(LoadPauseADInfo());
+            ManagerSceneState.Instance.StartCoroutine(LoadPauseADInfo());
 
-            ManagerBase<ManagerSceneState>.Instance.StartCoroutine(LoadMoreGameOnBottomInfo());
+            ManagerSceneState.Instance.StartCoroutine(LoadMoreGameOnBottomInfo());
         }
     }
 
     #region 基本功能
     public override void OnStateStart()
     {
-        ManagerBase<ManagerAudio>.Instance.PlayMusic(MusicName.BGM);
+        ManagerAudio.Instance.PlayMusic(MusicName.BGM);
     }
 
     public override void OnStateUpdate()
@@ -100,7 +100,7 @@ public class Scene01Main : SceneBase
     {
         // Registered on every load, so a scene change drops the tip callbacks; UI must re-register
         // them after each state change.
-        ManagerBase<ManagerSceneState>.Instance.OnChangeStateEnd +=
+        ManagerSceneState.Instance.OnChangeStateEnd +=
         () =>
         {
             ShowMoreGameTipOnMain = null;
@@ -114,7 +114,7 @@ public class Scene01Main : SceneBase
         // the name after '=' is the game id.
         moreGameUrlText = text.text.Trim().Split('*');
 
-        ManagerBase<ManagerSceneState>.Instance.StartCoroutine(LoadMoreGameIconSprite());
+        ManagerSceneState.Instance.StartCoroutine(LoadMoreGameIconSprite());
     }
 
     System.Collections.IEnumerator LoadMoreGameIconSprite()
@@ -206,7 +206,7 @@ public class Scene01Main : SceneBase
 
         // The tip fires for whichever scene is current when loading ends, since the fetch can
         // outlast the main menu.
-        switch (ManagerBase<ManagerSceneState>.Instance.nowScene.sceneName)
+        switch (ManagerSceneState.Instance.nowScene.sceneName)
         {
             case SceneName.Main:
                 if (ShowMoreGameTipOnMain != null)
@@ -236,7 +236,7 @@ public class Scene01Main : SceneBase
         WWW text = new WWW(downloadADUrl);
         yield return text;
         downloadADUrlText = text.text.Trim().Split('*');
-        ManagerBase<ManagerSceneState>.Instance.StartCoroutine(LoadDownLoadADIconSprite());
+        ManagerSceneState.Instance.StartCoroutine(LoadDownLoadADIconSprite());
     }
 
     System.Collections.IEnumerator LoadDownLoadADIconSprite()
@@ -312,7 +312,7 @@ public class Scene01Main : SceneBase
         WWW text = new WWW(pauseADUrl);
         yield return text;
         pauseADUrlText = text.text.Trim().Split('*');
-        ManagerBase<ManagerSceneState>.Instance.StartCoroutine(LoadPauseADIconSprite());
+        ManagerSceneState.Instance.StartCoroutine(LoadPauseADIconSprite());
     }
 
     System.Collections.IEnumerator LoadPauseADIconSprite()
@@ -403,7 +403,7 @@ public class Scene01Main : SceneBase
             moreGameOnBottomUrlText[i] = tempString[i];
         }
 
-        ManagerBase<ManagerSceneState>.Instance.StartCoroutine(LoadMoreGameOnBottomIconSprite());
+        ManagerSceneState.Instance.StartCoroutine(LoadMoreGameOnBottomIconSprite());
     }
 
     System.Collections.IEnumerator LoadMoreGameOnBottomIconSprite()

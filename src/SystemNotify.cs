@@ -9,7 +9,7 @@ public class SystemNotify : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        if(ManagerBase<ManagerData>.Instance.isTest)
+        if(ManagerData.Instance.isTest)
         {
             isVideoReady = true;
         }
@@ -20,7 +20,7 @@ public class SystemNotify : MonoBehaviour
     {
         for(int i = 0;i < videoIcon.Length;i++)
         {
-            videoIcon[i].SetActive(isVideoReady || ManagerBase<ManagerData>.Instance.isTest);
+            videoIcon[i].SetActive(isVideoReady || ManagerData.Instance.isTest);
         }
     }
 
@@ -43,16 +43,16 @@ public class SystemNotify : MonoBehaviour
     public void notifyItemBought(string result)
     {
         int number = int.Parse(result);
-        int goldGet = ManagerBase<ManagerData>.Instance.goldCount[number - 1];
-        ManagerBase<ManagerData>.Instance.ChangeGoldCount(goldGet);
+        int goldGet = ManagerData.Instance.goldCount[number - 1];
+        ManagerData.Instance.ChangeGoldCount(goldGet);
         UIPanelGoldGet.goldGetValue = goldGet;
-        ManagerBase<ManagerUIPanel>.Instance.EnterPanel(PanelType.PanelGoldGet);
+        ManagerUIPanel.Instance.EnterPanel(PanelType.PanelGoldGet);
     }
 
     public void addGold(string param)
     {
-        ManagerBase<ManagerData>.Instance.ChangeGoldCount(2);
+        ManagerData.Instance.ChangeGoldCount(2);
         UIPanelGoldGet.goldGetValue = 2;
-        ManagerBase<ManagerUIPanel>.Instance.EnterPanel(PanelType.PanelGoldGet);
+        ManagerUIPanel.Instance.EnterPanel(PanelType.PanelGoldGet);
     }
 }

@@ -7,17 +7,17 @@ public class UIGold : MonoBehaviour
 	void Start () 
     {
         ShowGoldValue();
-        ManagerBase<ManagerData>.Instance.OnGoldChange += ShowGoldValue;
+        ManagerData.Instance.OnGoldChange += ShowGoldValue;
 	}
 
     void ShowGoldValue()
     {
-        goldNum.ShowNumValue(ManagerBase<ManagerData>.Instance.GetGoldCount());
+        goldNum.ShowNumValue(ManagerData.Instance.GetGoldCount());
     }
 	
     public void AddGoldButton()
     {
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
-        ManagerBase<ManagerUIPanel>.Instance.EnterPanel(PanelType.PanelGoldShop);
+        ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);
+        ManagerUIPanel.Instance.EnterPanel(PanelType.PanelGoldShop);
     }
 }

@@ -69,7 +69,7 @@ public class UIPanelBase : MonoBehaviour
 
     public void ExitButton()
     {
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
-        ManagerBase<ManagerUIPanel>.Instance.ExitPanel();
+        ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);
+        ManagerUIPanel.Instance.ExitPanel();
     }
 }

@@ -28,7 +28,7 @@ public class UIPanelDownload : UIPanelBase
 
     public void ButtonAD()
     {
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
+        ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);
 
         Application.OpenURL(Scene01Main.downloadADDownloadPath[index]);
         // Clicks are counted in PlayerPrefs keyed by the download path itself.

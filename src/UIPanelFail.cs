@@ -12,28 +12,28 @@ public class UIPanelFail : UIPanelBase
             PlaySceneButton.isFail = true;
             // Reported only once until isFail is reset elsewhere; Farm mode offsets the level
             // index by 200.
-            SystemPorting.LoseStage(ManagerBase<ManagerData>.Instance.levelIndex + (ManagerBase<ManagerData>.Instance.gameMode == GameMode.Farm ? 200 : 0));
+            SystemPorting.LoseStage(ManagerData.Instance.levelIndex + (ManagerData.Instance.gameMode == GameMode.Farm ? 200 : 0));
         }
 
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.Fail);
+        ManagerAudio.Instance.PlaySound(SoundName.Fail);
 
         ShowScore();
     }
 
     private void ShowScore()
     {
-        bestScore.text = "Best : " + ManagerBase<ManagerData>.Instance.GetLevelScore(ManagerBase<ManagerData>.Instance.levelIndex);
+        bestScore.text = "Best : " + ManagerData.Instance.GetLevelScore(ManagerData.Instance.levelIndex);
     }
 
     public void ButtonBack()
     {
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
-        ManagerBase<ManagerSceneState>.Instance.ChangeState(new Scene02Level());
+        ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);
+        ManagerSceneState.Instance.ChangeState(new Scene02Level());
     }
 
     public void ButtonReplay()
     {
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
-        ManagerBase<ManagerSceneState>.Instance.ChangeState(new Scene03Play());
+        ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);
+        ManagerSceneState.Instance.ChangeState(new Scene03Play());
     }
 }

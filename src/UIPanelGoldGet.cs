@@ -19,7 +19,7 @@ public class UIPanelGoldGet : UIPanelBase
 
     private void AutoExit()
     {
-        ManagerBase<ManagerUIPanel>.Instance.ExitPanel();
+        ManagerUIPanel.Instance.ExitPanel();
     }
 
     public override void Enter()

@@ -12,19 +12,19 @@ public class UIPanelGoldShop : UIPanelBase
         // many entries as the texts.
         for (int i = 0; i < priceText.Length; i++)
         {
-            priceText[i].text = "$" + ManagerBase<ManagerData>.Instance.goldPrice[i];
+            priceText[i].text = "$" + ManagerData.Instance.goldPrice[i];
         }
         for (int i = 0; i < countText.Length; i++)
         {
-            countText[i].text = ManagerBase<ManagerData>.Instance.goldCount[i].ToString();
+            countText[i].text = ManagerData.Instance.goldCount[i].ToString();
         }
     }
 
     public void BuyGold(int index)
     {
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
+        ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);
 
-        if (ManagerBase<ManagerData>.Instance.isTest == true)
+        if (ManagerData.Instance.isTest == true)
         {
             // In test mode the purchase notification is raised locally as well as passing through
             // BuyItem.

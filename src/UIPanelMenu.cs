@@ -63,9 +63,9 @@ public class UIPanelMenu : UIPanelBase
     {
         // Exactly one quit label is shown, matching the current scene; the array needs three
         // entries.
-        quitText[0].SetActive(ManagerBase<ManagerSceneState>.Instance.nowScene.sceneName == SceneName.Main);
-        quitText[1].SetActive(ManagerBase<ManagerSceneState>.Instance.nowScene.sceneName == SceneName.Level);
-        quitText[2].SetActive(ManagerBase<ManagerSceneState>.Instance.nowScene.sceneName == SceneName.Play);
+        quitText[0].SetActive(ManagerSceneState.Instance.nowScene.sceneName == SceneName.Main);
+        quitText[1].SetActive(ManagerSceneState.Instance.nowScene.sceneName == SceneName.Level);
+        quitText[2].SetActive(ManagerSceneState.Instance.nowScene.sceneName == SceneName.Play);
 
         ShowAudioState();
         ShowAD();
@@ -100,39 +100,39 @@ public class UIPanelMenu : UIPanelBase
 
     private void ShowAudioState()
     {
-        soundOffMark.sprite = switchSprite[ManagerBase<ManagerData>.Instance.GetSoundVolume() == 0 ? 0 : 1];
-        musicOffMark.sprite = switchSprite[ManagerBase<ManagerData>.Instance.GetMusicVolume() == 0 ? 0 : 1];
+        soundOffMark.sprite = switchSprite[ManagerData.Instance.GetSoundVolume() == 0 ? 0 : 1];
+        musicOffMark.sprite = switchSprite[ManagerData.Instance.GetMusicVolume() == 0 ? 0 : 1];
     }
 
     public void SoundButton()
     {
         // Toggles volume between 0 and 1 with 1 - v.
-        ManagerBase<ManagerData>.Instance.SetSoundVolume(Mathf.Abs(1 - ManagerBase<ManagerData>.Instance.GetSoundVolume()));
+        ManagerData.Instance.SetSoundVolume(Mathf.Abs(1 - ManagerData.Instance.GetSoundVolume()));
         ShowAudioState();
         // The click sound plays after the toggle, so turning sound off silences this click too.
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
+        ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);
     }
 
     public void MusicButton()
     {
-        ManagerBase<ManagerData>.Instance.SetMusicVolume(Mathf.Abs(1 - ManagerBase<ManagerData>.Instance.GetMusicVolume()));
+        ManagerData.Instance.SetMusicVolume(Mathf.Abs(1 - ManagerData.Instance.GetMusicVolume()));
         ShowAudioState();
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
+        ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);
     }
 
     public void QuitButton()
     {
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
+        ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);
 
-        switch (ManagerBase<ManagerSceneState>.Instance.nowScene.sceneName)
+        switch (ManagerSceneState.Instance.nowScene.sceneName)
         {
             case SceneName.Main:
                 if (Scene01Main.isLoadDownloadADIconSuccess)
                 {
                     // On the main scene quitting first offers the download panel when its icons
                     // loaded, otherwise exits.
-                    ManagerBase<ManagerUIPanel>.Instance.ExitPanel();
-                    ManagerBase<ManagerUIPanel>.Instance.EnterPanel(PanelType.PanelDownload);
+                    ManagerUIPanel.Instance.ExitPanel();
+                    ManagerUIPanel.Instance.EnterPanel(PanelType.PanelDownload);
                 }
                 else
                 {
@@ -141,11 +141,11 @@ public class UIPanelMenu : UIPanelBase
                 break;
 
             case SceneName.Level:
-                ManagerBase<ManagerSceneState>.Instance.ChangeState(new Scene01Main());
+                ManagerSceneState.Instance.ChangeState(new Scene01Main());
                 break;
 
             case SceneName.Play:
-                ManagerBase<ManagerSceneState>.Instance.ChangeState(new Scene02Level());
+                ManagerSceneState.Instance.ChangeState(new Scene02Level());
                 break;
 
             default:
@@ -156,7 +156,7 @@ public class UIPanelMenu : UIPanelBase
     public void MoreButton()
     {
         ExitButton();
-        ManagerBase<ManagerUIPanel>.Instance.EnterPanel(PanelType.PanelMoreGame);
+        ManagerUIPanel.Instance.EnterPanel(PanelType.PanelMoreGame);
     }
 
     private void ShowAD()
@@ -191,7 +191,7 @@ public class UIPanelMenu : UIPanelBase
 
     public void ButtonAD()
     {
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
+        ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);
 
         // Clicking restarts the 60-second timer so the next ad shows right away through the
         // increment below.

@@ -23,13 +23,13 @@ public class UIPanelMoreGame : UIPanelBase
 
     public void ButtonDownloadBig(int index)
     {
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
+        ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);
 
         // The big slot only ever displays sprite 0, but the button index chooses which path opens.
         Application.OpenURL(Scene01Main.moreGameBigDownloadPath[index]);
         PlayerPrefs.SetInt(Scene01Main.moreGameBigDownloadPath[index], PlayerPrefs.GetInt(Scene01Main.moreGameBigDownloadPath[index]) + 1);
 
-        switch (ManagerBase<ManagerSceneState>.Instance.nowScene.sceneName)
+        switch (ManagerSceneState.Instance.nowScene.sceneName)
         {
             case SceneName.Main:
                 // Each scene's tip callback may be unset, so it is only invoked when assigned.
@@ -62,13 +62,13 @@ public class UIPanelMoreGame : UIPanelBase
 
     public void ButtonDownloadSmall(int index)
     {
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
+        ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);
 
         Application.OpenURL(Scene01Main.moreGameSmallDownloadPath[index]);
         // Click counts live in PlayerPrefs keyed by path, the same keys the menu badge reads.
         PlayerPrefs.SetInt(Scene01Main.moreGameSmallDownloadPath[index], PlayerPrefs.GetInt(Scene01Main.moreGameSmallDownloadPath[index]) + 1);
 
-        switch (ManagerBase<ManagerSceneState>.Instance.nowScene.sceneName)
+        switch (ManagerSceneState.Instance.nowScene.sceneName)
         {
             case SceneName.Main:
                 if (Scene01Main.ShowMoreGameTipOnMain != null)

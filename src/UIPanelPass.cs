@@ -18,20 +18,20 @@ public class UIPanelPass : UIPanelBase
     {
         // Farm levels are reported offset by 200 so they don't share ids with the other mode's
         // levels.
-        SystemPorting.WinStage(ManagerBase<ManagerData>.Instance.levelIndex + (ManagerBase<ManagerData>.Instance.gameMode == GameMode.Farm ? 200 : 0));
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.Pass);
-        ManagerBase<ManagerData>.Instance.SetLevelUnlock(ManagerBase<ManagerData>.Instance.levelIndex + 1, true);
+        SystemPorting.WinStage(ManagerData.Instance.levelIndex + (ManagerData.Instance.gameMode == GameMode.Farm ? 200 : 0));
+        ManagerAudio.Instance.PlaySound(SoundName.Pass);
+        ManagerData.Instance.SetLevelUnlock(ManagerData.Instance.levelIndex + 1, true);
         // Stars and score are only written when they beat the saved values, so replaying a level
         // never lowers its record.
-        if (GameTimerController.Instance.starCount > ManagerBase<ManagerData>.Instance.GetLevelStar(ManagerBase<ManagerData>.Instance.levelIndex))
-            ManagerBase<ManagerData>.Instance.SetLevelStar(ManagerBase<ManagerData>.Instance.levelIndex, GameTimerController.Instance.starCount);
+        if (GameTimerController.Instance.starCount > ManagerData.Instance.GetLevelStar(ManagerData.Instance.levelIndex))
+            ManagerData.Instance.SetLevelStar(ManagerData.Instance.levelIndex, GameTimerController.Instance.starCount);
         // Score is the remaining timer in hundredths, truncated: 12.345 seconds gives 1234.
-        if ((int)(GameTimerController.Instance.timerValue * 100) > ManagerBase<ManagerData>.Instance.GetLevelScore(ManagerBase<ManagerData>.Instance.levelIndex))
-            ManagerBase<ManagerData>.Instance.SetLevelScore(ManagerBase<ManagerData>.Instance.levelIndex, (int)(GameTimerController.Instance.timerValue * 100));
+        if ((int)(GameTimerController.Instance.timerValue * 100) > ManagerData.Instance.GetLevelScore(ManagerData.Instance.levelIndex))
+            ManagerData.Instance.SetLevelScore(ManagerData.Instance.levelIndex, (int)(GameTimerController.Instance.timerValue * 100));
         StartCoroutine(ShowButton());
         StartCoroutine(ShowStar());
         ShowScore();
-        int levelIndex = ManagerBase<ManagerData>.Instance.levelIndex;
+        int levelIndex = ManagerData.Instance.levelIndex;
         // These levels may open the rating panel; the ad is skipped on them while "Rate" is still
         // 0 so the two panels don't stack.
         bool isRateLevel = levelIndex == 12 || levelIndex == 21 || levelIndex == 32 || levelIndex == 45 || levelIndex == 54;
@@ -62,11 +62,11 @@ public class UIPanelPass : UIPanelBase
             star[x].transform.localScale = Vector3.one * 2;
         }
         yield return new WaitForSeconds(0.5f);
-        int levelIndex = ManagerBase<ManagerData>.Instance.levelIndex;
+        int levelIndex = ManagerData.Instance.levelIndex;
         if (levelIndex == 12 || levelIndex == 21 || levelIndex == 32 || levelIndex == 45 || levelIndex == 54)
         {
             if (PlayerPrefs.GetInt("Rate") == 0)
-                ManagerBase<ManagerUIPanel>.Instance.EnterPanel(PanelType.PanelRate);
+                ManagerUIPanel.Instance.EnterPanel(PanelType.PanelRate);
         }
         for (int x = 0; x < particle.Length; x++)
             particle[x].SetActive(true);
@@ -88,13 +88,13 @@ public class UIPanelPass : UIPanelBase
         switch (index)
         {
             case 2:
-                ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.PassStar2);
+                ManagerAudio.Instance.PlaySound(SoundName.PassStar2);
                 break;
             case 3:
-                ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.PassStar3);
+                ManagerAudio.Instance.PlaySound(SoundName.PassStar3);
                 break;
             default:
-                ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.PassStar1);
+                ManagerAudio.Instance.PlaySound(SoundName.PassStar1);
                 break;
         }
         star.transform.DOScale(Vector3.one, 0.4f).SetEase(Ease.InQuad).OnComplete(() =>
@@ -126,29 +126,29 @@ public class UIPanelPass : UIPanelBase
         int value = 0;
         // Counts the displayed score up from 0 over two seconds, playing the tick sound on every
         // update.
-        DOTween.To(() => { return value; }, x => value = x, (int)(GameTimerController.Instance.timerValue * 100), 2).OnUpdate(() => { ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.PassScore); score.text = value.ToString(); });
+        DOTween.To(() => { return value; }, x => value = x, (int)(GameTimerController.Instance.timerValue * 100), 2).OnUpdate(() => { ManagerAudio.Instance.PlaySound(SoundName.PassScore); score.text = value.ToString(); });
         // Runs after OnEnter has saved the new score, so "Best" already includes this round.
-        bestScore.text = "Best : " + ManagerBase<ManagerData>.Instance.GetLevelScore(ManagerBase<ManagerData>.Instance.levelIndex);
+        bestScore.text = "Best : " + ManagerData.Instance.GetLevelScore(ManagerData.Instance.levelIndex);
     }
 
     public void ButtonShare()
     {
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
+        ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);
         SystemPorting.OpenShare();
     }
 
     public void ButttonNext()
     {
         // Stays on the last level instead of going past levelIndexMax.
-        if (ManagerBase<ManagerData>.Instance.levelIndex < ManagerBase<ManagerData>.Instance.levelIndexMax)
-            ManagerBase<ManagerData>.Instance.levelIndex++;
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
-        ManagerBase<ManagerSceneState>.Instance.ChangeState(new Scene03Play());
+        if (ManagerData.Instance.levelIndex < ManagerData.Instance.levelIndexMax)
+            ManagerData.Instance.levelIndex++;
+        ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);
+        ManagerSceneState.Instance.ChangeState(new Scene03Play());
     }
 
     public void ExitLevel()
     {
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
-        ManagerBase<ManagerSceneState>.Instance.ChangeState(new Scene02Level());
+        ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);
+        ManagerSceneState.Instance.ChangeState(new Scene02Level());
     }
 }

@@ -22,7 +22,7 @@ public class UIPanelPlayOn : UIPanelBase
         panelSlot.transform.localPosition = new Vector3(0, 600, 0);
         panelSlot.transform.DOLocalMoveY(0, 0.5f).SetEase(Ease.OutBack);
 
-        priceText.text = ManagerBase<ManagerData>.Instance.playOnPrice.ToString();
+        priceText.text = ManagerData.Instance.playOnPrice.ToString();
     }
 
     public override void Close()
@@ -43,25 +43,25 @@ public class UIPanelPlayOn : UIPanelBase
         if (!PlaySceneButton.isFail)
         {
             PlaySceneButton.isFail = true;
-            SystemPorting.LoseStage(ManagerBase<ManagerData>.Instance.levelIndex + (ManagerBase<ManagerData>.Instance.gameMode == GameMode.Farm ? 200 : 0));
+            SystemPorting.LoseStage(ManagerData.Instance.levelIndex + (ManagerData.Instance.gameMode == GameMode.Farm ? 200 : 0));
         }
     }
 
     public void GiveUp()
     {
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
-        ManagerBase<ManagerUIPanel>.Instance.ExitPanel();
-        ManagerBase<ManagerUIPanel>.Instance.EnterPanel(PanelType.PanelFail);
+        ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);
+        ManagerUIPanel.Instance.ExitPanel();
+        ManagerUIPanel.Instance.EnterPanel(PanelType.PanelFail);
     }
 
     public void PlayOn()
     {
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
+        ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);
         // Without enough coins the gold shop opens on top and this panel stays open.
-        if (ManagerBase<ManagerData>.Instance.GetGoldCount() >= ManagerBase<ManagerData>.Instance.playOnPrice)
+        if (ManagerData.Instance.GetGoldCount() >= ManagerData.Instance.playOnPrice)
         {
-            ManagerBase<ManagerData>.Instance.ChangeGoldCount(-ManagerBase<ManagerData>.Instance.playOnPrice);
-            ManagerBase<ManagerUIPanel>.Instance.ExitPanel();
+            ManagerData.Instance.ChangeGoldCount(-ManagerData.Instance.playOnPrice);
+            ManagerUIPanel.Instance.ExitPanel();
             GameController.Instance.isGameOver = false;
             GameTimerController.Instance.isPause = false;
             // Resume only clears the game-over and pause flags and resets the timer; nothing else
@@ -69,6 +69,6 @@ public class UIPanelPlayOn : UIPanelBase
             GameTimerController.Instance.timerValue = 30;
         }
         else
-            ManagerBase<ManagerUIPanel>.Instance.EnterPanel(PanelType.PanelGoldShop);
+            ManagerUIPanel.Instance.EnterPanel(PanelType.PanelGoldShop);
     }
 }

@@ -22,7 +22,7 @@ public class UIPanelToolShop : UIPanelBase
             toolName[x].SetActive(x == toolIndex);
         for (int x = 0; x < toolImage.Length; x++)
             toolImage[x].SetActive(x == toolIndex);
-        toolPrice.text = ManagerBase<ManagerData>.Instance.toolPrice[toolIndex].ToString();
+        toolPrice.text = ManagerData.Instance.toolPrice[toolIndex].ToString();
     }
 
     /// <summary>
@@ -30,17 +30,17 @@ public class UIPanelToolShop : UIPanelBase
     /// </summary>
     public void ButTool()
     {
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
-        if (ManagerBase<ManagerData>.Instance.GetGoldCount() >= ManagerBase<ManagerData>.Instance.toolPrice[toolIndex])
+        ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);
+        if (ManagerData.Instance.GetGoldCount() >= ManagerData.Instance.toolPrice[toolIndex])
         {
             // Tools stop at 9; buying at the cap spends nothing, and nothing tells the player.
-            if (ManagerBase<ManagerData>.Instance.GetToolCount(toolIndex) < 9)
+            if (ManagerData.Instance.GetToolCount(toolIndex) < 9)
             {
-                ManagerBase<ManagerData>.Instance.ChangeGoldCount(-ManagerBase<ManagerData>.Instance.toolPrice[toolIndex]);
-                ManagerBase<ManagerData>.Instance.ChangeToolCount(toolIndex, 1);
+                ManagerData.Instance.ChangeGoldCount(-ManagerData.Instance.toolPrice[toolIndex]);
+                ManagerData.Instance.ChangeToolCount(toolIndex, 1);
             }
         }
         else
-            ManagerBase<ManagerUIPanel>.Instance.EnterPanel(PanelType.PanelGoldShop);
+            ManagerUIPanel.Instance.EnterPanel(PanelType.PanelGoldShop);
     }
 }

@@ -8,10 +8,10 @@ public class UIPanelVideo : UIPanelBase
     public void Watch()
     {
         ExitButton();
-        ManagerBase<ManagerAudio>.Instance.PlaySound(SoundName.ButtonClick);
+        ManagerAudio.Instance.PlaySound(SoundName.ButtonClick);
         SystemPorting.OpenVideoAd();
         // In test builds gold is granted straight away instead of waiting for the video.
-        if (ManagerBase<ManagerData>.Instance.isTest)
+        if (ManagerData.Instance.isTest)
             GameObject.Find("SystemNotify").GetComponent<SystemNotify>().addGold("2");
     }
 }
