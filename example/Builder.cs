@@ -164,7 +164,7 @@ public static class Builder
         for (int p = 0; p < 3; p++)
         {
             slot.levelSlotPiece[p] = Add<LevelSlotPiece>("Piece" + (p + 1), pages);
-            for (int b = 0; b < 20; b++)
+            for (int b = 0; b < slot.levelCount; b++)
             {
                 LevelButton button = Add<LevelButton>("Button" + (b + 1).ToString("D2"), slot.levelSlotPiece[p].transform, -400 + 200 * (b % 5), 180 - 120 * (b / 5));
                 button.gameObject.AddComponent<Image>();

@@ -134,7 +134,7 @@ public class PlayTests
         try
         {
             ManagerData data = ManagerData.Instance;
-            for (int level = 2; level <= 60; level++)
+            for (int level = 2; level <= data.levelIndexMax; level++)
                 data.SetLevelUnlock(level, true);
             data.levelIndex = 11;
             ManagerSceneState.Instance.ChangeState(new Scene03Play());
@@ -156,14 +156,14 @@ public class PlayTests
             Assert.True(Array.IndexOf(lines, "android saveParam 3") > Array.IndexOf(lines, "android saveParam 30014"));
 
             // The last level's Next plays it again.
-            data.levelIndex = 60;
+            data.levelIndex = data.levelIndexMax;
             ManagerSceneState.Instance.ChangeState(new Scene03Play());
             EngineLoop.Run(1);
             World.Solve();
             EngineLoop.Run(20);
             PipeBase pipe = GameController.Instance.pipeList[0, 0];
             Host.Execute("send PanelPass ButttonNext");
-            Assert.Equal(60, data.levelIndex);
+            Assert.Equal(data.levelIndexMax, data.levelIndex);
             // The old board's pipes went back to the pool, not down with the scene.
             Assert.True(pipe != null);
             Assert.Equal(2, output.ToString().Split('\n').Count(line => line.Trim() == "android saveParam 20060"));
