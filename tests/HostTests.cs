@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The jobs of the main menu, level select, shop, video, menu, rating, lives, languages and
-/// scenery, run from the host as a player does.
+/// The main menu, level select, shop, video, menu, rating, lives, languages and scenery,
+/// run from the host as a player does.
 /// </summary>
 public class HostTests
 {
